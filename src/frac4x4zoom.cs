@@ -32,13 +32,13 @@ namespace WindowsFormsApplication1
             m_map4x4[3 + 1 * 4] = false;
             m_map4x4[1 + 1 * 4] = false;
             m_map4x4[3 + 0 * 4] = false;
-            OneCore0();
+            MakeBitmap1024();
 
             // Shows the first frame at 0.5 before Start is pressed, and advances the counter to 1.
-            OneCore1();
+            DrawFrame();
         }
 
-        private void OneCore0()
+        private void MakeBitmap1024()
         {
             m_bitmap1024 = new System.Drawing.Bitmap(1024, 1024);
 
@@ -61,21 +61,21 @@ namespace WindowsFormsApplication1
             { button1.Text = "Start"; }
         }
 
-        private void One()
+        private void NextFrame()
         {
             // The timer always runs, so frames only advance while playing.
             if (m_bPlay)
             {
-                OneCore1();
+                DrawFrame();
             }
         }
 
         private void timer1_Tick(object sender, EventArgs e)
         {
-            One();
+            NextFrame();
         }
 
-        private void OneCore1()
+        private void DrawFrame()
         {
             System.Drawing.Bitmap Bitmap512 = new System.Drawing.Bitmap(512, 512);
             Graphics gphics = Graphics.FromImage(Bitmap512);
