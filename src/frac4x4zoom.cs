@@ -78,16 +78,16 @@ namespace WindowsFormsApplication1
         private void DrawFrame()
         {
             System.Drawing.Bitmap Bitmap512 = new System.Drawing.Bitmap(512, 512);
-            Graphics gphics = Graphics.FromImage(Bitmap512);
+            Graphics graphics = Graphics.FromImage(Bitmap512);
             // Nearest-neighbour scaling keeps hard black and white edges instead of grey blends.
-            gphics.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.NearestNeighbor;
+            graphics.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.NearestNeighbor;
             int relcnt = m_animecnt % 120;
             // The factor runs from 0.5 at relcnt 0 to about 1.98 at 119, and would reach 2.0 at
             // 120. At 2.0 the top-left 256x256 block fills the box the whole map filled at 0.5.
             // That block is a copy of map2, since m_map4x4[0] is true.
             float f = (float)Math.Pow(4.0, relcnt / 120.0) * 0.5f;
             // Anything past 512x512 is clipped, so the zoom is anchored at the top-left corner.
-            gphics.DrawImage(m_bitmap1024, 0, 0, m_bitmap1024.Width * f, m_bitmap1024.Height * f);
+            graphics.DrawImage(m_bitmap1024, 0, 0, m_bitmap1024.Width * f, m_bitmap1024.Height * f);
 
 
             pictureBox1.Image = Bitmap512;
