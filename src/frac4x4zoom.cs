@@ -110,15 +110,15 @@ namespace WindowsFormsApplication1
             pictureBox1.Refresh();
         }
 
-        static private void DrawMap(bool[] map16x16, Bitmap bitmap)
+        static private void DrawMap(bool[] map1024x1024, Bitmap bitmap)
         {
-            for (int i = 0; i < map16x16.Length; i++)
+            for (int i = 0; i < map1024x1024.Length; i++)
             {
                 // The row width is fixed at 1024, so the map must be 1024x1024 or rows land in the
                 // wrong place.
                 int x = i % 1024;
                 int y = i / 1024;
-                if (map16x16[i])
+                if (map1024x1024[i])
                 { bitmap.SetPixel(x, y, Color.White); }
                 else
                 { bitmap.SetPixel(x, y, Color.Black); }
