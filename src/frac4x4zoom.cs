@@ -12,7 +12,7 @@ namespace WindowsFormsApplication1
         System.Drawing.Bitmap m_bitmap1024;
         int m_animecnt;
 
-        #region Windows Form Designer 'generated' code
+        #region Windows Form Designer generated code
 
         //Required by the Windows Form Designer
         private System.ComponentModel.IContainer components;
