@@ -88,9 +88,12 @@ namespace WindowsFormsApplication1
             float f = (float)Math.Pow(4.0, relcnt / 120.0) * 0.5f;
             // Anything past 512x512 is clipped, so the zoom is anchored at the top-left corner.
             graphics.DrawImage(m_bitmap1024, 0, 0, m_bitmap1024.Width * f, m_bitmap1024.Height * f);
+            graphics.Dispose();
 
-
+            System.Drawing.Image oldImage = pictureBox1.Image;
             pictureBox1.Image = Bitmap512;
+            if (oldImage != null)
+            { oldImage.Dispose(); }
             pictureBox1.Refresh();
             m_animecnt++;
         }

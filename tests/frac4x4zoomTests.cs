@@ -51,6 +51,8 @@ namespace WindowsFormsApplication1
                 Assert.Equal("Stop", button1.Text);
                 Pump(300);
                 Assert.NotSame(frame, pictureBox1.Image);
+                // A replaced frame is released, so bitmaps don't pile up while playing.
+                Assert.Throws<ArgumentException>(() => frame.Width);
 
                 button1.PerformClick();
                 Assert.Equal("Start", button1.Text);
@@ -68,7 +70,8 @@ namespace WindowsFormsApplication1
                 form.Show();
                 Application.DoEvents();
                 PictureBox pictureBox1 = Field<PictureBox>(form, "pictureBox1");
-                Bitmap first = (Bitmap)pictureBox1.Image;
+                // A copy, since the shown frame is disposed once the next one replaces it.
+                Bitmap first = new Bitmap(pictureBox1.Image);
                 Field<Button>(form, "button1").PerformClick();
                 // Ticks are called directly, without pumping messages, so the timer adds none.
                 MethodInfo tick = typeof(frac4x4zoom).GetMethod("timer1_Tick", BindingFlags.NonPublic | BindingFlags.Instance);
